@@ -1,0 +1,7 @@
+/// <summary>
+/// Scene controllers reset their state and start their coroutines in Init.
+/// </summary>
+public interface IInitiable
+{
+    void Init();
+}
