@@ -1,5 +1,8 @@
 using UnityEngine;
 
+public enum ScreenSide
+{ Left, Right }
+
 /// <summary>
 /// Sets the world-space x of the screen edges in Awake, so readers must run later, in Start or on
 /// demand.

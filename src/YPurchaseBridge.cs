@@ -11,6 +11,7 @@ public partial class YPurchaseBridge : MonoBehaviour
     // Добавьте здесь новые типы если нужно
     public enum Consumable { moneylow, moneymedium, moneyhigh }
     public enum NonConsumable { disableads }
+    public enum Subscription { }
 
 
 
