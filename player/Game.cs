@@ -48,7 +48,8 @@ public class Game
 
     void Frame(bool down, bool up)
     {
-        Input.Set(Camera.main.WorldToScreenPoint(mouse), down, up);
+        Vector3 screen = Camera.main.WorldToScreenPoint(mouse);
+        Input.Set(new Vector3(screen.x, screen.y, 0), down, up);
         EngineHost.Frame();
     }
 

@@ -72,6 +72,7 @@ public static class MainScene
         Set(scenes, "mac_y", Curve(0, 0, 1, 1));
         Set(scenes, "mh_buttonDisableAds", start.BtnNoAdd);
         Set(scenes, "mc_yManager", yManager);
+        Btn("BtnHome", null, -1.68f, 0.93f, -2, 0.15f, 0.12f, () => ScenesManager.mc_this.RestartGame());
     }
 
     static GameObject Customer(Transform prefabs, string name, string tag)
@@ -231,7 +232,7 @@ public static class MainScene
             if (i >= 6) c.Locks[i - 6] = Btn("Lock" + (i + 1), t, x, -0.88f, -0.5f, 0.3f, 0.16f, () => c.ShowShop(-0.5f)).gameObject;
         }
         c.LockGoods = new[] { assets.ClothGoods[0], assets.ClothGoods[1], assets.ClothGoods[2], assets.ClothGoods[3] };
-        Btn("DraperyShop", t, -1.5f, 0.8f, 0, 0.3f, 0.2f, () => c.ShowShop(0.5f));
+        Btn("DraperyShop", t, -1.4f, 0.75f, 0, 0.3f, 0.2f, () => c.ShowShop(0.5f));
         c.MeterMask = Art("MeterMask", t, 0, 0.55f, 0.9f);
         c.SidePanel = Art("SidePanel", t, 4, 0, 0.5f).transform;
         c.Meter = Drag("MeterTool", c.SidePanel, 0, 0.3f, -1.5f, 0.25f, 0.25f, "dropPlace");
@@ -384,7 +385,7 @@ public static class MainScene
         c.Panels.FrameHolders = new[] { holder };
         Btn("DecorBow", holder, 0, 0.3f, -1, 0.3f, 0.3f, () => c.CreateDecor(0));
         Btn("DecorButton", holder, 0, -0.1f, -1, 0.3f, 0.3f, () => c.CreateDecor(1));
-        Btn("PhotoButton", t, -1.5f, 0.8f, -0.5f, 0.25f, 0.2f, c.Screenshot);
+        Btn("PhotoButton", t, -1.4f, 0.75f, -0.5f, 0.25f, 0.2f, c.Screenshot);
         Btn("DoneButton", t, -1.5f, -0.8f, -0.5f, 0.25f, 0.2f, () => ScenesManager.Manager.NextScene());
 
         c.NeedleDAD = Drag("SewingNeedle", t, -2.1f, 0, -2, 0.2f, 0.2f, "test");
@@ -484,7 +485,7 @@ public static class MainScene
         Btn("HatDecor2", decors, 0, 0, -1, 0.3f, 0.3f, () => c.ReplaceObject2(1));
         Btn("HatDecor3", decors, 0, -0.4f, -1, 0.3f, 0.3f, () => c.ReplaceObject3(2));
         Btn("HatNext", t, -1.5f, -0.8f, -0.5f, 0.25f, 0.2f, c.NextStage);
-        Btn("HatClear", t, -1.5f, 0.8f, -0.5f, 0.25f, 0.2f, () => c.ClearSprt(0));
+        Btn("HatClear", t, -1.4f, 0.75f, -0.5f, 0.25f, 0.2f, () => c.ClearSprt(0));
         return c;
     }
 }

@@ -13,9 +13,16 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
+        float m_volume = 1f;
         [NonSerialized] AudioClip playingClip;
         [NonSerialized] float endTime;
+
+        /// Clamped to 0..1, as Unity does.
+        public float volume
+        {
+            get { return m_volume; }
+            set { m_volume = Mathf.Clamp01(value); }
+        }
 
         public bool isPlaying
         {

@@ -58,6 +58,8 @@ namespace UnityEngine
             QuitRequested = false;
             loading = false;
             Input.Set(Vector3.zero, false, false);
+            Purchasing.StoreStandIn.ApprovePurchases(false);
+            YManager.VideoStandIn(false);
         }
 
         /// While a scene is built, nothing wakes; EndLoad wakes what is active, as a loaded scene.
