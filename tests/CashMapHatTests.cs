@@ -16,15 +16,17 @@ public class CashMapHatTests
         Assert.Equal(price, billsTotal);
         int customer1 = PlayerPrefs.GetInt("customer1"), customer2 = PlayerPrefs.GetInt("customer2");
 
-        var lines = play.Pay().Output("wait 5");
+        int paid = play.Pay().Lines.Count;
+        var lines = play.Output("wait 4");
         Assert.Equal(price, PlayerPrefs.GetInt("coins"));
         Assert.Equal(price, Play.Get<SpriteNumber>("CoinsNumber").Value);
         Assert.Contains("sound coinFly on soundSource0", lines);
+        play.Do("wait 4");
         Assert.Equal(4, PlayerPrefs.GetInt("customerPressed"));
 
-        lines = play.Output("wait 16");
+        play.Do("wait 14");
         Assert.Equal(1, Play.Stage);
-        Assert.Contains(lines, l => l.StartsWith("sound buyMan") || l.StartsWith("sound buyWoman"));
+        Assert.Contains(play.Lines.Skip(paid), l => l.StartsWith("sound buyMan") || l.StartsWith("sound buyWoman"));
         int newCustomer = PlayerPrefs.GetInt("customer1");
         Assert.NotEqual(customer1, newCustomer);
         Assert.NotEqual(customer2, newCustomer);

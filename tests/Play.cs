@@ -89,18 +89,18 @@ public class Play
         return new Play(ToLobby).Do(new[] { "click Cloud0", "wait 3" }, Swipes, Drape, Chalk, Cut, Sew, Iron, Decorate);
     }
 
-    /// Drags every bill onto its own slot, front-most first, so that no other bill is in the way.
+    /// Drags every bill on the table onto its own slot, front-most first, so that no other bill is in the way.
     public Play Pay()
     {
-        while (true)
+        var cash = Get<CashSceneController>("Cash");
+        for (int tries = 0; cash.MoneyOnTable.Count > 0 && tries < 40; tries++)
         {
-            GameObject bill = EngineHost.Objects
-                .Where(o => o.activeInHierarchy && o.tag.StartsWith("dollar") && o.GetComponent<BoxCollider2D>().enabled && o.GetComponent<DragAndDrop>() != null)
-                .OrderBy(o => o.transform.position.z).FirstOrDefault();
-            if (bill == null) return this;
+            GameObject bill = cash.MoneyOnTable.Where(b => b.GetComponent<BoxCollider2D>().enabled).OrderBy(b => b.transform.position.z).FirstOrDefault();
             // The bill's raycast is 0.2 above the cursor.
-            Do("drag " + At(bill) + " " + At(Find(bill.tag + "Slot").transform.position + Vector3.down * 0.2f), "wait 0.3");
+            if (bill != null) Do("drag " + At(bill) + " " + At(Find(bill.tag + "Slot").transform.position + Vector3.down * 0.2f));
+            Do("wait 0.3");
         }
+        return this;
     }
 
     public static GameObject Find(string name) { return Game.Find(name); }
