@@ -103,6 +103,16 @@ public class Play
         return this;
     }
 
+    /// The shop's slot of a goods item.
+    public static Slot SlotOf(string goods)
+    {
+        return EngineHost.Objects.Where(o => o.activeInHierarchy).Select(o => o.GetComponent<Slot>())
+            .First(s => s != null && s.SlotGoods != null && s.SlotGoods.name == goods);
+    }
+
+    public Play Click(GameObject go) { return Do("click " + At(go)); }
+    /// The first object of that name, active or not.
+    public static GameObject Any(string name) { return EngineHost.Objects.First(o => o.name == name); }
     public static GameObject Find(string name) { return Game.Find(name); }
     public static T Get<T>(string name) { return Find(name).GetComponent<T>(); }
     public static bool Active(string name) { return EngineHost.Objects.Any(o => o.name == name && o.activeInHierarchy); }
