@@ -11,7 +11,11 @@ public class LobbyShopTests
         var play = new Play(Play.ToLobby);
         Assert.NotEqual(PlayerPrefs.GetInt("customer1"), PlayerPrefs.GetInt("customer2"));
         var lobby = Play.Get<LobbySceneController>("Lobby");
-        Assert.Equal(lobby.AnimalPrefabs[PlayerPrefs.GetInt("customer1")].name + "(Clone)", lobby.transform.GetChild(lobby.transform.childCount - 2).name);
+        Animator[] customers = lobby.GetComponentsInChildren<Animator>();
+        Assert.Equal(lobby.AnimalPrefabs[PlayerPrefs.GetInt("customer1")].name + "(Clone)", customers[0].name);
+        Assert.Equal(lobby.EnterPoint2.position, customers[0].transform.position);
+        Assert.Equal(lobby.AnimalPrefabs[PlayerPrefs.GetInt("customer2")].name + "(Clone)", customers[1].name);
+        Assert.Equal(lobby.EnterPoint3.position, customers[1].transform.position);
         Assert.True(Play.Active("Cloud0"));
         bool hat = Play.Active("Cloud2");
         Assert.NotEqual(hat, Play.Active("Cloud1"));

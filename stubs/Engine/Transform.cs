@@ -14,7 +14,6 @@ namespace UnityEngine
         Vector3 m_localScale = Vector3.one;
 
         public Transform parent { get { return m_parent; } }
-        public int childCount { get { return children.Count; } }
 
         public Transform root
         {
