@@ -64,7 +64,6 @@ namespace UnityEngine
             var map = new Dictionary<object, object>();
             GameObject clone = Clone(source, map);
             clone.name = source.name + "(Clone)";
-            clone.transform.SetLocal(source.transform);
             if (parent != null) clone.transform.AttachTo(parent);
             GameObject.Wake(clone);
             return (T)map[original];
