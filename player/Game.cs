@@ -28,9 +28,7 @@ public class Game
         }
         var assets = new Assets();
         EngineHost.SceneBuilder = name => MainScene.Build(assets);
-        EngineHost.BeginLoad();
-        MainScene.Build(assets);
-        EngineHost.EndLoad();
+        EngineHost.Load("main");
         Frame(false, false);
     }
 

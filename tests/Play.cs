@@ -35,15 +35,10 @@ public class Play
         "down Scissors", "move -0.7 0", "wait 0.1", "move -0.4 0.4", "wait 0.1", "move 0.2 0.4", "wait 0.1",
         "move 0.5 0", "wait 0.1", "up", "wait 4",
     };
-    public static readonly string[] Sew =
-    {
-        "wait 1", "click ThreadColor2", "wait 5", "drag Spool 0 -0.2", "wait 4",
-        "click MachineLeft", "wait 1", "click MachineRight", "wait 1", "click MachineLeft", "wait 1", "click MachineRight", "wait 1",
-        "click MachineLeft", "wait 1", "click MachineRight", "wait 1", "click MachineLeft", "wait 1", "click MachineRight", "wait 1",
-        "click MachineLeft", "wait 1", "click MachineRight", "wait 1", "click MachineLeft", "wait 1", "click MachineRight", "wait 1",
-        "click MachineLeft", "wait 1", "click MachineRight", "wait 1", "click MachineLeft", "wait 1", "click MachineRight", "wait 1",
-        "click MachineLeft", "wait 5",
-    };
+    // Pressing the machine's buttons in turn keeps it running until the seam is done.
+    public static readonly string[] Sew = new[] { "wait 1", "click ThreadColor2", "wait 5", "drag Spool 0 -0.2", "wait 4" }
+        .Concat(Enumerable.Repeat(new[] { "click MachineLeft", "wait 1", "click MachineRight", "wait 1" }, 8).SelectMany(c => c))
+        .Concat(new[] { "click MachineLeft", "wait 5" }).ToArray();
     // The iron's raycast is 0.2 above the cursor: rub each crease for over a second.
     public static readonly string[] Iron =
     {

@@ -62,14 +62,12 @@ namespace UnityEngine
             YManager.VideoStandIn(false);
         }
 
-        /// While a scene is built, nothing wakes; EndLoad wakes what is active, as a loaded scene.
-        public static void BeginLoad()
+        /// Has the host build a scene; nothing wakes until it is built, then what is active wakes, as
+        /// in a loaded scene.
+        public static void Load(string name)
         {
             loading = true;
-        }
-
-        public static void EndLoad()
-        {
+            SceneBuilder(name);
             loading = false;
             foreach (GameObject go in objects.ToArray())
                 if (go.transform.parent == null) GameObject.Wake(go);
@@ -108,9 +106,7 @@ namespace UnityEngine
                     if (go.transform.parent == null && !go.keptOnLoad) pendingDestroy.Add(go);
                 DestroyPending();
                 Print("scene loaded: " + name);
-                BeginLoad();
-                SceneBuilder(name);
-                EndLoad();
+                Load(name);
             }
             frame++;
             Input.Set(Input.mousePosition, false, false);
