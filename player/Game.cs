@@ -130,18 +130,27 @@ public class Game
         return v;
     }
 
-    /// NAME or X Y, in world units.
+    /// NAME or X Y, in world units, on the screen: a user can't press elsewhere.
     static Vector3 Point(string[] w, ref int at)
     {
         if (at >= w.Length) throw new CommandError("a place is wanted");
+        string place = w[at];
+        Vector3 p;
         if (float.TryParse(w[at], NumberStyles.Float, CultureInfo.InvariantCulture, out float x))
         {
-            float y = Number(w, at + 1);
+            p = new Vector3(x, Number(w, at + 1), 0);
+            place += " " + w[at + 1];
             at += 2;
-            return new Vector3(x, y, 0);
         }
-        Vector3 p = Find(w[at++]).transform.position;
-        return new Vector3(p.x, p.y, 0);
+        else
+        {
+            p = Find(w[at++]).transform.position;
+            p.z = 0;
+        }
+        Vector3 screen = Camera.main.WorldToScreenPoint(p);
+        if (screen.x < 0 || screen.x > Screen.width || screen.y < 0 || screen.y > Screen.height)
+            throw new CommandError(place + " is off the screen");
+        return p;
     }
 
     /// The first active object of that name.

@@ -274,6 +274,7 @@ public static class MainScene
         Transform tab = templateBlocker.transform;
         var tabs = panel.AddComponent<PanelsControl>();
         tabs.FrameTabs = new[] { tab };
+        Btn("TemplateTab", c.Panel, 0, 0.8f, -1, 0.25f, 0.25f, () => tabs.ShowTab(0));
         for (int i = 0; i < 3; i++)
         {
             int n = i;
@@ -352,8 +353,9 @@ public static class MainScene
         }
         c.LeftBtn = Btn("MachineLeft", t, -0.5f, -0.65f, -1, 0.3f, 0.2f, c.btnPressed).transform;
         c.RightBtn = Btn("MachineRight", t, 0.5f, -0.65f, -1, 0.3f, 0.2f, c.btnPressed).transform;
-        c.UzelHolder = Obj("KnotHolder", t, 0, 0, -1.5f);
-        c.UzelObject = Btn("Knot", c.UzelHolder.transform, 0, 0, 0, 0.2f, 0.2f, c.btnUzelPressed).transform;
+        // The holder is the button: its press animation resets its own scale, not the knot's.
+        c.UzelHolder = Btn("KnotHolder", t, 0, 0, -1.5f, 0.4f, 0.4f, c.btnUzelPressed).gameObject;
+        c.UzelObject = Art("Knot", c.UzelHolder.transform, 0, 0, 0).transform;
         c.ProgressBar = Art("ProgressBar", t, 1.3f, 1.3f, 0.5f).transform;
         c.ProgressBarMask = Art("ProgressBarMask", c.ProgressBar, -0.75f, 0, -0.01f).transform;
         return c;

@@ -151,7 +151,7 @@ public class DecorationSceneController : MonoBehaviour, IInitiable
                 // Scale is 1 plus eight times the change in cursor distance from the handle since
                 // the grab. For example, a grab at 0.1 and a drag to 0.2 gives 1.8. There is a cap
                 // of 2 but no lower bound.
-                ArrowTrigger.localScale = Vector3.one * ((currMousePos - ArrowTrigger.position).magnitude * 8 - startMousePos.magnitude * 8 + 1);
+                ArrowTrigger.localScale = Vector3.one * (((Vector2)(currMousePos - ArrowTrigger.position)).magnitude * 8 - ((Vector2)startMousePos).magnitude * 8 + 1);
                 if (ArrowTrigger.localScale.x > 2)
                 {
                     ArrowTrigger.localScale = Vector3.one * 2;

@@ -102,8 +102,7 @@ public class ScenesManager : MonoBehaviour {
     }
     IEnumerator RestartTimer()
     {
-        // This fades in, not out, before reloading "main".
-        StartCoroutine(FadeIn());
+        StartCoroutine(FadeOut());
         yield return new WaitForSeconds(1.1f);
         SceneManager.LoadSceneAsync("main");
     }

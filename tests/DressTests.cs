@@ -97,13 +97,18 @@ public class DressTests
         Assert.True(Play.Active("Pattern8"));
     }
 
-    [Fact]
-    public void CuttingFollowsTheChalkPointsThenCutsEachScheme()
+    /// In the lobby with template 2 bought.
+    static Play WithTemplate2()
     {
         var play = new Play(Play.ToLobby).Do("click Cupboard", "wait 1.5", "click TabButton2", "wait 0.6");
         play.Click(Play.SlotOf("fullApp").BtnBuyReal).Do("wait 0.6", "click TabButton0", "wait 0.6");
-        play.Click(Play.SlotOf("template2").BtnBuyCoins).Do("wait 1", "click ShopClose", "wait 1.5");
-        play.Do(FirstCloud).Do(Play.Swipes, Play.Drape);
+        return play.Click(Play.SlotOf("template2").BtnBuyCoins).Do("wait 1", "click ShopClose", "wait 1.5");
+    }
+
+    [Fact]
+    public void CuttingFollowsTheChalkPointsThenCutsEachScheme()
+    {
+        var play = WithTemplate2().Do(FirstCloud).Do(Play.Swipes, Play.Drape);
         Assert.Equal(4, Play.Stage);
         var cutting = Play.Get<CuttingSceneController>("Cutting");
         play.Do("click Template2", "wait 0.6");
@@ -124,6 +129,22 @@ public class DressTests
         Assert.True(Play.Active("SchemeBPiece"));
         play.Do("move 0.2 0.4", "wait 0.1", "move 0.5 0", "wait 0.1", "up", "wait 4");
         Assert.False(cutting.CuttingSchemes[1].CutTextile.activeSelf);
+        Assert.Equal(5, Play.Stage);
+    }
+
+    [Fact]
+    public void TheTemplateTabBringsTheChoiceBackForTheNextGarment()
+    {
+        var play = WithTemplate2().Do(FirstCloud).Do(Play.Swipes, Play.Drape, Play.Chalk, Play.Cut, Play.Sew, Play.Iron, Play.Decorate);
+        play.Do("wait 2.5").Pay().Do("wait 28", "click Cloud0", "wait 3").Do(Play.Swipes, Play.Drape);
+        Assert.Equal(4, Play.Stage);
+        Assert.Contains(play.Output("click Template2"), l => l.StartsWith("cannot: "));
+        play.Do("click TemplateTab", "wait 1");
+        Assert.Equal(1.18f, Play.Find("TemplateBlockers").transform.position.x, 2);
+        play.Do("click Template2", "wait 0.6");
+        Assert.Equal(1, PlayerPrefs.GetInt("clothType"));
+        Assert.Equal("dress1", Play.Get<SpriteRenderer>("ClothIcon").sprite.name);
+        play.Do(Play.Chalk, Play.Cut);
         Assert.Equal(5, Play.Stage);
     }
 
@@ -156,7 +177,12 @@ public class DressTests
         float progress = thread.Progress;
         play.Do("wait 1");
         Assert.Equal(progress, thread.Progress);
-        play.Do("click Knot", "wait 0.6", "click Knot", "wait 0.6", "click Knot", "wait 0.6");
+        // Each tap shrinks the knot.
+        play.Do("click Knot", "wait 0.6");
+        Assert.Equal(1.6f, Play.Find("Knot").transform.lossyScale.x, 2);
+        play.Do("click Knot", "wait 0.6");
+        Assert.Equal(1.2f, Play.Find("Knot").transform.lossyScale.x, 2);
+        play.Do("click Knot", "wait 0.6");
         Assert.False(Play.Active("Knot"));
         Assert.True(thread.Progress > progress);
 
@@ -198,12 +224,13 @@ public class DressTests
         Assert.Equal(Saved(), decoration.ClothSetObject.MainCloth.GetComponent<SpriteRenderer>().color);
         Assert.False(Play.Active("Crease0"));
 
-        // A bow on the garment, then turned with the handle.
+        // A bow on the garment, then turned with the handle and scaled by 1 + 8 x the cursor's 0.1 out.
         play.Do("drag DecorBow 0 0", "wait 0.5");
         Transform bow = Play.Find("Bow(Clone)").transform;
         Assert.Equal(decoration.ClothObject.transform, bow.parent);
-        play.Do("drag Handle 0.15 0.1", "wait 0.2", "click -1 0.5", "wait 0.2");
-        Assert.Equal(326.3f, bow.eulerAngles.z, 0);
+        play.Do("drag Handle 0.08 0.14", "wait 0.2", "click -1 0.5", "wait 0.2");
+        Assert.Equal(323.1f, bow.eulerAngles.z, 0);
+        Assert.Equal(1.8f, bow.localScale.x, 2);
         Assert.False(Play.Active("Handle"));
 
         // A button is sewn on with the needle: its thread shows.

@@ -41,7 +41,11 @@ public class StartTests
         var play = new Play(Play.ToLobby);
         int customer1 = PlayerPrefs.GetInt("customer1");
         StoreStandIn.ApprovePurchases(true);
-        var lines = play.Output("click BtnHome", "wait 1.5");
+        // The screen darkens before the reload.
+        var lines = play.Output("click BtnHome", "wait 0.8");
+        Assert.True(Play.Get<SpriteRenderer>("BlackScreen").color.a > 0.7f);
+        Assert.DoesNotContain("scene loaded: main", lines);
+        lines = play.Output("wait 0.7");
         Assert.Contains("scene loaded: main", lines);
         Assert.Equal(0, Play.Stage);
         Assert.True(Play.Active("Start"));

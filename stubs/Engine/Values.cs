@@ -16,6 +16,8 @@ namespace UnityEngine
 
         public static Vector2 zero { get { return new Vector2(0, 0); } }
 
+        public float magnitude { get { return (float)Math.Sqrt(x * x + y * y); } }
+
         public static implicit operator Vector2(Vector3 v) { return new Vector2(v.x, v.y); }
         public static implicit operator Vector3(Vector2 v) { return new Vector3(v.x, v.y, 0); }
     }
