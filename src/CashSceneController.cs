@@ -65,7 +65,7 @@ public class CashSceneController : MonoBehaviour, IInitiable
         {
             Destroy(MoneyHolder);
         }
-        MoneyHolder = Instantiate(new GameObject());
+        MoneyHolder = new GameObject();
         MoneyHolder.transform.SetParent(transform);
         MoneyHolder.name = "MoneyHolder";
 

@@ -246,9 +246,9 @@ public class DecorationSceneController : MonoBehaviour, IInitiable
                 {
                     RaycastHit2D hit = Physics2D.Raycast(DecorInHand.transform.position, Vector2.zero);
 
-                    // A drop that misses the garment sends the decor to the bucket. DecorInHand is
-                    // cleared, so the tag checks below are skipped.
-                    if (hit.transform == null || !hit.transform.CompareTag("cloth"))
+                    // A drop that misses the garment and any trigger sends the decor to the bucket.
+                    // DecorInHand is cleared, so the tag checks below are skipped.
+                    if (hit.transform == null || !hit.transform.CompareTag("cloth") && !hit.transform.CompareTag("trigger"))
                     {
                         StartCoroutine(DelayDestroy(DecorInHand));
                         DecorInHand = null;
@@ -271,8 +271,6 @@ public class DecorationSceneController : MonoBehaviour, IInitiable
                         DecorInHand = null;
                         displace += 0.02f;
                     }
-                    // This check runs after the cloth branch sets DecorInHand to null, so it only
-                    // matters if neither check above fired.
                     if (hit.transform != null && hit.transform.CompareTag("trigger"))
                     {
                         DecorInHand.transform.position += Vector3.forward;

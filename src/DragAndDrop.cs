@@ -84,9 +84,7 @@ public class DragAndDrop : MonoBehaviour, IInitiable
     /// </summary>
     public void Init()
     {
-        // The coroutines here are started by IEnumerator, not by name, so stopping them by name
-        // may not halt a move already running.
-        StopCoroutine("MoveGo");
+        StopAllCoroutines();
         this.enabled = true;
 
         onDrag = false;

@@ -73,8 +73,8 @@ public class IroningSceneController : MonoBehaviour, IInitiable
                 this.AnimatedSteam.SetActive(false);
             }
 
-            // tempTr is only read when onDrag is true; with nothing under the iron it would be
-            // null.
+            // tempTr is only read when onDrag is true; with nothing under the iron it is the iron
+            // itself.
             if (IronDAD.onDrag && delta.magnitude > 1f && tempTr.CompareTag("trigger"))
             {
                 SpriteRenderer tempSprt = tempTr.GetComponent<SpriteRenderer>();

@@ -29,6 +29,7 @@ public class Slot : MonoBehaviour
 	/// A press on another slot replaces it.
 	/// </summary>
 	static Slot mc_slotActive;
+	GameObject m_iconGO;
 
     public void SetGood(Goods slotGoods, int _indexRentatro)
     {
@@ -63,10 +64,12 @@ public class Slot : MonoBehaviour
 		CostNumber.Set(SlotGoods.Cost);
 		Icon.sprite = SlotGoods.Icon;
 
+		if(m_iconGO != null)
+			Destroy(m_iconGO);
 		if(SlotGoods.IconGO != null)
 		{
 			Icon.sprite = null;
-			Instantiate(SlotGoods.IconGO, Icon.transform);
+			m_iconGO = Instantiate(SlotGoods.IconGO, Icon.transform);
 		}
 		BtnIconCol.enabled = false;
 

@@ -22,8 +22,10 @@ public static class SoundManager{
 		if (soundSource [stream] != null) {
 			soundSource [stream].volume= volume;
 		}
-		else 
+		else {
 			Init ();
+			soundSource [stream].volume= volume;
+		}
 	}
 
 
